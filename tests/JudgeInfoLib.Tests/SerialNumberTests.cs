@@ -79,9 +79,10 @@ namespace JudgeInfoLib.Tests
         public void GetPassedReleaseIdFindsTheEarlierPackageOfTheGroup()
         {
             Assert.Equal("601", Serial_Number.GetPassedReleaseId("602", "MA01:0712345:C123", "MA01:0512345:C123", Xml));
-            // "97" is 1997, before 2005.
+            // "97" is 1997, before 2005, and "99" is 1999, before 2005.
             Assert.Equal("600", Serial_Number.GetPassedReleaseId("601", "MA01:0512345:C123", "MA01:9712345:C123", Xml));
             Assert.Null(Serial_Number.GetPassedReleaseId("601", "MA01:0512345:C123", "MA01:0712345:C123", Xml));
+            Assert.Null(Serial_Number.GetPassedReleaseId("599", "MA01:9912345:C123", "MA01:0512345:C123", Xml));
             // The current serial must fit the inserted media, and the last five digits must match.
             Assert.Null(Serial_Number.GetPassedReleaseId("602", "MA01:0612345:C123", "MA01:0512345:C123", Xml));
             Assert.Null(Serial_Number.GetPassedReleaseId("602", "MA01:0712345:C123", "MA01:0554321:C123", Xml));
