@@ -76,7 +76,6 @@ namespace JudgeInfoLib
             }
 
             LastTransitionStrs = LastTransionStr.Split(':');
-            LastTransitionTable = new string[LastTransitionStrs.Length];
             LastTransitionTable = LastTransitionStrs;
         }
 
