@@ -423,7 +423,6 @@ namespace JudgeInfoLib
             if ((getAttributeValueOfSelectedId(SelectedId, NowInstallPackageXml, "GroupNo") == Group)
                 && (getAttributeValueOfSelectedId(SelectedId, NowInstallPackageXml, "Nendo") == Nendo))
             {
-                NeoSerialNumberClass = new NeoSerialNumber();
                 result = NeoSerialNumberClass.IsInputSerialNumberValid(SerialParts);
             }
             return result;
