@@ -156,13 +156,13 @@ namespace JudgeInfoLib
             {
                 try
                 {
-                    string SerialNumberFirstBoxForm = ElementsOfInput[1].Substring(0, 2);
-                    string SerialNumberSecondBoxForm = ElementsOfPassedInput[1].Substring(0, 2);
-                    int iyear = int.Parse(SerialNumberFirstBoxForm);
+                    string DistributedYearDigits = ElementsOfInput[1].Substring(0, 2);
+                    string ClaimYearDigits = ElementsOfPassedInput[1].Substring(0, 2);
+                    int iyear = int.Parse(DistributedYearDigits);
                     // Two-digit years 96-99 fall in the 1900s and the rest in the 2000s. "97"
                     // gives 1997 and "05" gives 2005, so a 2005 serial can claim a 1997 one.
                     int DistributedYear = (iyear >= 96) ? iyear + 1900 : iyear + 2000;
-                    iyear = int.Parse(SerialNumberSecondBoxForm);
+                    iyear = int.Parse(ClaimYearDigits);
                     int ClaimYear = (iyear >= 96) ? iyear + 1900 : iyear + 2000;
                     isCorrectFormat = (DistributedYear > ClaimYear) ? true : false;
                 }
@@ -283,9 +283,9 @@ namespace JudgeInfoLib
             // partner's group number.
             if (getAttributeValueOfSelectedId(SelectedId, OldStdbIdXml, "GroupNo") != SerialNumberElementStrs[0])
             {
-                string converdedId = "";
-                if (!(CanConvertIdBetweenDorlaniaAndPriberen(SelectedId, out converdedId))
-                    || (SerialNumberElementStrs[0] != getAttributeValueOfSelectedId(converdedId, OldStdbIdXml, "GroupNo")))
+                string convertedId = "";
+                if (!(CanConvertIdBetweenDorlaniaAndPriberen(SelectedId, out convertedId))
+                    || (SerialNumberElementStrs[0] != getAttributeValueOfSelectedId(convertedId, OldStdbIdXml, "GroupNo")))
                 {
                     return result;
                 }
