@@ -282,9 +282,9 @@ namespace JudgeInfoLib
             string SerialNumbers = null;
             string StartState = null;
 
-            foreach (string ElementChar in SerialNumberStrs)
+            foreach (string ElementStr in SerialNumberStrs)
             {
-                SerialNumbers += ElementChar;
+                SerialNumbers += ElementStr;
             }
 
             // A non-symbol character adds ErrorCode (-1) to the sum. Either way the state machine
@@ -334,9 +334,9 @@ namespace JudgeInfoLib
             string SerialNumbers = null;
             int Sum = 0;
 
-            foreach (string ElementChar in SerialNumberStrs)
+            foreach (string ElementStr in SerialNumberStrs)
             {
-                SerialNumbers += ElementChar;
+                SerialNumbers += ElementStr;
             }
             SerialNumbers += CheckCharsStr;
 
